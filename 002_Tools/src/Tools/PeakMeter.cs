@@ -1,0 +1,48 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+namespace Tools
+{
+    public static class PeakMeter
+    {
+
+        private static byte[] ComputeFFT(double[] fftRealInput, int sampleFrequency)
+        {
+            double[] X = new double[fftRealInput.Length];
+            double[] Y = new double[fftRealInput.Length];
+            double[] M = new double[fftRealInput.Length];
+
+            // The transform size is fixed at 1024 whatever the input length, while X, Y and M are
+            // sized to the input.
+            FourierTransform.Compute(1024, fftRealInput, null, X, Y, false);
+            FourierTransform.Norm(1024, X, Y, M);
+
+            var peaks = FourierTransform.GetPeaks(M, null, sampleFrequency);
+
+            return peaks;
+        }
+        public static byte[] CalculateFrequencies(short[] samples, int sampleFrequency)
+        {
+            byte[] frequency;
+
+            // Each adjacent pair of samples collapses to its larger signed value, halving the
+            // count. Example: 2048 samples give 1024 doubles, matching the transform size, and
+            // -30000 with 10 gives 10. An odd final sample is dropped.
+            var doubles = new double[(samples.Length) >> 1];
+
+            for (int Index = 0; Index < doubles.Length; Index++)//seems wasteful, but necessary
+            {
+                doubles[Index] = (Math.Max(samples[Index*2], samples[Index*2+1]));
+            }
+
+
+            frequency = ComputeFFT(doubles, sampleFrequency);
+
+            return frequency;
+        }
+    }
+
+}
