@@ -12,7 +12,7 @@ namespace Framework.Wp7
             else if (a_TimeSpan.TotalSeconds <= 3600)
                 return a_TimeSpan.Minutes + ":" + a_TimeSpan.Seconds + "m";
             else if (a_TimeSpan.TotalSeconds <= 216000)
-                return a_TimeSpan.Hours + ":" + a_TimeSpan.Minutes + ":" + a_TimeSpan.Seconds;
+                return (int)a_TimeSpan.TotalHours + ":" + a_TimeSpan.Minutes + ":" + a_TimeSpan.Seconds;
             else
                 return a_TimeSpan.ToString();
         }

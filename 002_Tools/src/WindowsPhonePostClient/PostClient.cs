@@ -59,6 +59,7 @@ namespace WindowsPhonePostClient
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(address);
                 request.Method = "POST";
+                request.AllowReadStreamBuffering = true;
                 // If any binary data is present it wins, and the form parameters are not sent at
                 // all.
                 if (this._BinData != null && this._BinData.Count > 0)
@@ -115,8 +116,6 @@ namespace WindowsPhonePostClient
             try
             {
                 webResponse = (HttpWebResponse)webRequest.EndGetResponse(asyncResult);
-                // result always stays empty; the response body is returned only as bytes in
-                // BinaryResult.
                 string result=string.Empty;
                 byte[] l_BinResult=null;
                 using (Stream stream = webResponse.GetResponseStream())
@@ -124,6 +123,7 @@ namespace WindowsPhonePostClient
                     l_BinResult = new byte[stream.Length];
                     stream.Read(l_BinResult, 0, l_BinResult.Length);
                 }
+                result = Encoding.UTF8.GetString(l_BinResult);
 
                 if (this.DownloadStringCompleted != null)
                 {
