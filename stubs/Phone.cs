@@ -89,22 +89,27 @@ namespace Microsoft.Phone.Shell
         // ---
         public void RaiseLaunching()
         {
-            Deployment.Current.Dispatcher.BeginInvoke(() => Launching?.Invoke(this, new LaunchingEventArgs()));
+            Raise(Launching, new LaunchingEventArgs());
         }
         // ---
         public void RaiseActivated()
         {
-            Deployment.Current.Dispatcher.BeginInvoke(() => Activated?.Invoke(this, new ActivatedEventArgs()));
+            Raise(Activated, new ActivatedEventArgs());
         }
         // ---
         public void RaiseDeactivated()
         {
-            Deployment.Current.Dispatcher.BeginInvoke(() => Deactivated?.Invoke(this, new DeactivatedEventArgs()));
+            Raise(Deactivated, new DeactivatedEventArgs());
         }
         // ---
         public void RaiseClosing()
         {
-            Deployment.Current.Dispatcher.BeginInvoke(() => Closing?.Invoke(this, new ClosingEventArgs()));
+            Raise(Closing, new ClosingEventArgs());
+        }
+        // ---
+        private void Raise<T>(EventHandler<T> a_Handler, T a_Args)
+        {
+            Deployment.Current.Dispatcher.BeginInvoke(() => a_Handler?.Invoke(this, a_Args));
         }
     }
 }
