@@ -47,7 +47,8 @@ namespace PhoneHost
             }
         }
         // ---
-        // Does one step, then waits (up to 5 s) for the service to receive a_Report.
+        // Does one step, then waits (up to 5 s) for the service to receive a_Report, and a moment
+        // more for the app to take the service's reply, as a user takes before the next step.
         private static void Step(string a_Name, Action a_Step, StandInService a_Service, string a_Report)
         {
             Console.WriteLine("[phone] " + a_Name);
@@ -58,6 +59,7 @@ namespace PhoneHost
                 if (a_Service.Actions.ToArray().Skip(l_Received).Any(a_Action => a_Action.Key == a_Report)) break;
                 Thread.Sleep(50);
             }
+            Thread.Sleep(200);
         }
     }
 }
