@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -220,6 +221,10 @@ namespace Tests
             l_Stream.WriteArray(null);
             Assert.Equal(l_Bytes, l_Stream.ToArray());
             Assert.Equal("héllo", l_Stream.ToStringUtf8());
+            MemoryStream l_Gzipped = new MemoryStream();
+            using (GZipStream l_Gzip = new GZipStream(l_Gzipped, CompressionMode.Compress, true)) l_Gzip.WriteArray(l_Bytes);
+            l_Gzipped.Position = 0;
+            Assert.Equal(l_Bytes, new GZipStream(l_Gzipped, CompressionMode.Decompress).ToArray());
 
             Assert.Null(DBNull.Value.ToNullIfDbNull());
             Assert.Equal(string.Empty, DBNull.Value.ToEmptyStringIfDbNull());

@@ -36,9 +36,11 @@ namespace Framework.Wp7
                 {
                     if (a_Password.IsNotNullOrEmpty()) l_ZipInputStream.Password = a_Password;
                     ZipEntry l_ZipEntry = l_ZipInputStream.GetNextEntry();
+                    // An archive that holds no entry gives null.
+                    if (l_ZipEntry == null) return null;
                     // Only the first entry is read, and its size comes from the entry header.
                     byte[] l_Bytes = new byte[l_ZipEntry.Size];
-                    l_ZipInputStream.Read(l_Bytes, 0, l_Bytes.Length);
+                    l_ZipInputStream.ReadExactly(l_Bytes, 0, l_Bytes.Length);
                     return l_Bytes;
                 }
             }

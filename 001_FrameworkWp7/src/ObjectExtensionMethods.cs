@@ -42,7 +42,7 @@ namespace Framework.Wp7
             }
         }
         // ---
-        // Returns null if file was not found!
+        // Returns null if file was not found or holds no zip entry!
         public static object LoadFromIsolatedStorageCompressed(this object a_Object, string a_FileName, string a_Password = null)
         {
             IsolatedStorageFile l_IsolatedStorageFile = IsolatedStorageFile.GetUserStoreForApplication();
@@ -51,6 +51,7 @@ namespace Framework.Wp7
             {
                 byte[] l_ZippedBytes = l_IsolatedStorageFileStream.ToArray();
                 byte[] l_Bytes = Compress.UnZipFirstFile(l_ZippedBytes, a_Password);
+                if (l_Bytes == null) return null;
                 // The receiver is used only for its runtime type. It is left unchanged, and a new
                 // instance is returned.
                 return l_Bytes.DeserializeJson(a_Object.GetType());

@@ -10,9 +10,9 @@ namespace Framework.Wp7
             // Rewinds seekable streams so the whole content is returned, whatever the current
             // position is.
             if (a_Stream.CanSeek) a_Stream.Seek(0, SeekOrigin.Begin);
-            byte[] l_Array = new byte[a_Stream.Length];
-            a_Stream.Read(l_Array, 0, l_Array.Length);
-            return l_Array;
+            MemoryStream l_MemoryStream = new MemoryStream();
+            a_Stream.CopyTo(l_MemoryStream);
+            return l_MemoryStream.ToArray();
         }
         // ---
         public static void WriteArray(this Stream a_Stream, byte[] a_Bytes)
