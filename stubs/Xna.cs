@@ -30,6 +30,11 @@ namespace Microsoft.Xna.Framework
         {
             m_Timer.Start();
         }
+        // ---
+        public void Stop()
+        {
+            m_Timer.Stop();
+        }
     }
 
     public static class FrameworkDispatcher

@@ -59,13 +59,13 @@ namespace Tests
         [Fact]
         public void FormPost_SendsTheParametersAndReportsTheReply()
         {
-            PostClient l_PostClient = new PostClient(new Dictionary<string, object> { { "name", "intro" }, { "length", 30 } });
+            PostClient l_PostClient = new PostClient(new Dictionary<string, object> { { "name", "intro" }, { "length", 30 }, { "by", "A&B=C D" } });
             DownloadStringCompletedEventArgs l_Completed = Post(l_PostClient, m_Uri);
             Assert.Null(l_Completed.Error);
             Assert.Equal("application/x-www-form-urlencoded", m_ContentType);
-            Assert.Equal("name=intro&length=30&", Encoding.UTF8.GetString(m_Body));
-            Assert.Equal("got 21 bytes", l_Completed.Result);
-            Assert.Equal("got 21 bytes", Encoding.UTF8.GetString(l_Completed.BinaryResult));
+            Assert.Equal("name=intro&length=30&by=A%26B%3DC+D&", Encoding.UTF8.GetString(m_Body));
+            Assert.Equal("got 36 bytes", l_Completed.Result);
+            Assert.Equal("got 36 bytes", Encoding.UTF8.GetString(l_Completed.BinaryResult));
         }
         // ---
         [Fact]

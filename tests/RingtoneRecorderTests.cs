@@ -89,6 +89,18 @@ namespace Tests
             Assert.Contains(">>> no microphone", m_Service.Actions.Single().Value);
         }
         // ---
+        // As during Launching, before the first navigation: no MainPage is shown yet.
+        [Fact]
+        public void UnhandledException_BeforeMainPageIsShownStillShowsTheMessageAndEndsTheApp()
+        {
+            App l_App = new App();
+            bool l_Ended = false;
+            l_App.Exit += (a_Sender, a_Args) => l_Ended = true;
+            Deployment.Current.Dispatcher.BeginInvoke(() => { throw new InvalidOperationException("no microphone"); });
+            Assert.Null(l_App.RootFrame.Content);
+            Assert.True(l_Ended);
+        }
+        // ---
         [Fact]
         public void UnhandledException_NotReportedWhereReportsAreNotAllowed()
         {

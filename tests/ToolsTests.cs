@@ -148,6 +148,8 @@ namespace Tests
             Assert.Equal(5, System.Array.IndexOf(l_Levels, l_Levels.Max()));
             Assert.InRange(l_Levels[5], 100, 130);
             Assert.Equal(new byte[l_Levels.Length], PeakMeter.CalculateFrequencies(new short[2048], 8000));
+            byte[] l_ShortLevels = PeakMeter.CalculateFrequencies(l_Tone.Take(1600).ToArray(), 8000);
+            Assert.Equal(5, System.Array.IndexOf(l_ShortLevels, l_ShortLevels.Max()));
         }
         // ---
         [Fact]

@@ -57,6 +57,8 @@ namespace RingtoneRecorder
 
         private void ActivateGameTimer()
         {
+            // A timer left from before (the app was dormant, not tombstoned) is stopped first.
+            if (_xnaTimer != null) _xnaTimer.Stop();
             _xnaTimer = new GameTimer();
             // About 30 ticks per second.
             _xnaTimer.UpdateInterval = TimeSpan.FromMilliseconds(33);
@@ -124,8 +126,9 @@ namespace RingtoneRecorder
 
         private void ShowExceptionMessage()
         {
-            // Assumes the current page is MainPage; any other page makes this cast throw.
-            MainPage mainPage = (MainPage)RootFrame.Content;
+            // Where another page, or none yet, is shown, a MainPage that is not shown carries the
+            // message.
+            MainPage mainPage = RootFrame.Content as MainPage ?? new MainPage();
             mainPage.QuitAfterMessage = true;
             mainPage.ShowMessage("出现一个严重的错误并且应用程序即将退出." +
                 "对此造成的不便之处我们深表抱歉. 如果你已在软件设置里启用允许匿名报告,我们将为你生成一个错误报告.");

@@ -13,10 +13,11 @@ namespace Tools
             double[] Y = new double[fftRealInput.Length];
             double[] M = new double[fftRealInput.Length];
 
-            // The transform size is fixed at 1024 whatever the input length, while X, Y and M are
-            // sized to the input.
-            FourierTransform.Compute(1024, fftRealInput, null, X, Y, false);
-            FourierTransform.Norm(1024, X, Y, M);
+            // The transform takes 1024 points, or fewer where the input is shorter, while X, Y and
+            // M are sized to the input.
+            int count = Math.Min(1024, fftRealInput.Length);
+            FourierTransform.Compute(count, fftRealInput, null, X, Y, false);
+            FourierTransform.Norm(count, X, Y, M);
 
             var peaks = FourierTransform.GetPeaks(M, null, sampleFrequency);
 

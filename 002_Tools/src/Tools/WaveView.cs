@@ -139,6 +139,7 @@ namespace Tools
         public void Hide()
         {
             ClearOutputBitmap();
+            FlushOutputBitmap();
         }
 
 

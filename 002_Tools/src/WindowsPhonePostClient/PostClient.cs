@@ -36,9 +36,8 @@ namespace WindowsPhonePostClient
         {
             foreach (var par in parameters)
             {
-                // Builds key=value& pairs, leaving a trailing '&'. Keys and values are not
-                // URL-encoded.
-                this._postData.Append(String.Format("{0}={1}&", par.Key, par.Value));
+                // Builds key=value& pairs, leaving a trailing '&'. Keys and values are URL-encoded.
+                this._postData.Append(String.Format("{0}={1}&", HttpUtility.UrlEncode(par.Key), HttpUtility.UrlEncode(Convert.ToString(par.Value))));
             }
         }
         public Byte[] BinaryData
@@ -88,26 +87,39 @@ namespace WindowsPhonePostClient
         void RequestReady(IAsyncResult asyncResult)
         {
             HttpWebRequest webRequest = asyncResult.AsyncState as HttpWebRequest;
-            using (Stream stream = webRequest.EndGetRequestStream(asyncResult))
+            try
             {
-                if (this._BinData != null && this._BinData.Count > 0)//if we're sending any binary data
+                using (Stream stream = webRequest.EndGetRequestStream(asyncResult))
                 {
-                    foreach (byte[] data in this._BinData)
-                        stream.Write(data, 0, data.Length);
-
-                    stream.Flush();
-                }
-                else
-                {
-                    using (StreamWriter writer = new StreamWriter(stream))
+                    if (this._BinData != null && this._BinData.Count > 0)//if we're sending any binary data
                     {
-                        writer.Write(this._postData.ToString());
-                        writer.Flush();
+                        foreach (byte[] data in this._BinData)
+                            stream.Write(data, 0, data.Length);
+
+                        stream.Flush();
+                    }
+                    else
+                    {
+                        using (StreamWriter writer = new StreamWriter(stream))
+                        {
+                            writer.Write(this._postData.ToString());
+                            writer.Flush();
+                        }
                     }
                 }
+                // The using block has closed the request stream before the response is requested.
+                webRequest.BeginGetResponse(new AsyncCallback(ResponseReady), webRequest);
             }
-            // The using block has closed the request stream before the response is requested.
-            webRequest.BeginGetResponse(new AsyncCallback(ResponseReady), webRequest);
+            catch
+            {
+                if (this.DownloadStringCompleted != null)
+                {
+                    Deployment.Current.Dispatcher.BeginInvoke(delegate
+                    {
+                        this.DownloadStringCompleted(this, new DownloadStringCompletedEventArgs(new Exception("无法创建 HTTP 网页请求.")));
+                    });
+                }
+            }
         }
         void ResponseReady(IAsyncResult asyncResult)
         {
