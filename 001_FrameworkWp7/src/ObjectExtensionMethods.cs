@@ -146,10 +146,10 @@ namespace Framework.Wp7
             {
                 // The serializer is built from the runtime type, not the static type, so derived
                 // types are written with their own members.
-                DataContractJsonSerializer l_DafaContractJsonSerializer = new DataContractJsonSerializer(a_Object.GetType());
+                DataContractJsonSerializer l_DataContractJsonSerializer = new DataContractJsonSerializer(a_Object.GetType());
                 using (MemoryStream l_MemoryStream = new MemoryStream())
                 {
-                    l_DafaContractJsonSerializer.WriteObject(l_MemoryStream, a_Object);
+                    l_DataContractJsonSerializer.WriteObject(l_MemoryStream, a_Object);
                     // ToStringUtf8 rewinds the stream first. This matters because WriteObject
                     // leaves the position at the end.
                     return l_MemoryStream.ToStringUtf8();

@@ -76,17 +76,17 @@ namespace Framework.Wp7 {
     }
 
     public static int? GetApplicationCurrentMemoryUsage() {
-      object dtm;
-      if (DeviceExtendedProperties.TryGetValue("ApplicationCurrentMemoryUsage", out dtm)) {
-        return Convert.ToInt32(dtm);
+      object acmu;
+      if (DeviceExtendedProperties.TryGetValue("ApplicationCurrentMemoryUsage", out acmu)) {
+        return Convert.ToInt32(acmu);
       }
       return null;
     }
 
     public static int? GetApplicationPeakMemoryUsage() {
-      object dtm;
-      if (DeviceExtendedProperties.TryGetValue("ApplicationPeakMemoryUsage", out dtm)) {
-        return Convert.ToInt32(dtm);
+      object apmu;
+      if (DeviceExtendedProperties.TryGetValue("ApplicationPeakMemoryUsage", out apmu)) {
+        return Convert.ToInt32(apmu);
       }
       return null;
     }

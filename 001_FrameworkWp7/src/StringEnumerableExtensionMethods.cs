@@ -11,12 +11,12 @@ namespace Framework.Wp7
             string l_String = string.Empty;
             if (a_StringArray != null)
             {
-                foreach (string l_String2 in a_StringArray)
+                foreach (string l_Item in a_StringArray)
                 {
                     // A separator is added only once the result is non-empty, so leading empty
                     // items vanish. Example: {"", "a", "b"} with "," gives "a,b".
                     if (l_String != String.Empty) l_String += a_Separator;
-                    l_String += l_String2;
+                    l_String += l_Item;
                 }
             }
             return l_String;

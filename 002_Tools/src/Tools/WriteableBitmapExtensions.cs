@@ -88,26 +88,26 @@ namespace Tools
             int dy = y2 - y1;
             // The step count is the larger of |dx| and |dy|, so each iteration moves at most one
             // pixel on either axis. Example: (0,0) to (6,2) gives 6 steps of 1 and 1/3.
-            int stepsReciprocal = dy >= 0 ? dy : -dy;
+            int stepCount = dy >= 0 ? dy : -dy;
             int dxAbs = dx >= 0 ? dx : -dx;
-            if (dxAbs > stepsReciprocal)
+            if (dxAbs > stepCount)
             {
-                stepsReciprocal = dxAbs;
+                stepCount = dxAbs;
             }
 
             // Prevent DevideByZeroException if both start and end point are equal.
-            if (stepsReciprocal != 0)
+            if (stepCount != 0)
             {
-                float xstep = dx / (float)stepsReciprocal;
-                float ystep = dy / (float)stepsReciprocal;
+                float xstep = dx / (float)stepCount;
+                float ystep = dy / (float)stepCount;
 
                 // Start pixel
                 float xf = x1;
                 float yf = y1;
-                // Exactly stepsReciprocal pixels are written, from (x1,y1) up to but not including
+                // Exactly stepCount pixels are written, from (x1,y1) up to but not including
                 // (x2,y2). No clipping is done, so every point of the line must lie inside the
                 // bitmap.
-                for (int i = 0; i < stepsReciprocal; i++)
+                for (int i = 0; i < stepCount; i++)
                 {
                     // The cast truncates toward zero, so for positive coordinates fractional
                     // positions round down.
@@ -213,11 +213,11 @@ namespace Tools
                 // row (iy*w) plus the x fraction stepx. Because of the shift, x1 + y1*w must stay
                 // below 2^23 (8,388,608) or the int overflows.
                 int x = (x1 + y1 * w) << 8;
-                int num = iy * w + stepx;
+                int indexStep = iy * w + stepx;
                 for (int i = 0; i < dyAbs; i++)
                 {
                     pixels[x >> 8] = color;
-                    x += num;
+                    x += indexStep;
                 }
             }
         }
@@ -494,15 +494,15 @@ namespace Tools
             indexEnd -= w;
             // The right edge starts at row y1+1 and column x2, and indexEnd2 does the same for the
             // left edge at x1.
-            int bottomRightIndex = index + x2 + w;
+            int rightIndex = index + x2 + w;
 
             // Draw the left and right
-            while (bottomRightIndex < indexEnd)
+            while (rightIndex < indexEnd)
             {
-                pixels[bottomRightIndex] = color;
+                pixels[rightIndex] = color;
                 pixels[indexEnd2] = color;
                 indexEnd2 += w;
-                bottomRightIndex += w;
+                rightIndex += w;
             }
         }
 
