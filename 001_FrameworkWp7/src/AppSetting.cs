@@ -22,7 +22,7 @@ namespace Framework.Wp7 {
         // Writes the default to settings on first read, so later reads get it back even if the
         // caller's default changes.
         Set(a_Key, a_Default);
-        return (T)a_Default;
+        return a_Default;
       }
     }
 

@@ -19,7 +19,7 @@ namespace Framework.Wp7
             int l_Count = a_Enumerable.Count();
             // Example: 10 items in 3 segments gives a size of 4, so the segments hold 4, 4 and 2
             // items.
-            double l_Size = Math.Ceiling((double)l_Count / (double)a_Segments);
+            double l_Size = Math.Ceiling((double)l_Count / a_Segments);
             SegmentGrouping<int, T>[] l_Segments = new SegmentGrouping<int, T>[a_Segments];
             // Create segments.
             for (int i = 0; i < a_Segments; i++)

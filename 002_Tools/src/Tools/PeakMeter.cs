@@ -19,14 +19,10 @@ namespace Tools
             FourierTransform.Compute(count, fftRealInput, null, X, Y, false);
             FourierTransform.Norm(count, X, Y, M);
 
-            var peaks = FourierTransform.GetPeaks(M, null, sampleFrequency);
-
-            return peaks;
+            return FourierTransform.GetPeaks(M, null, sampleFrequency);
         }
         public static byte[] CalculateFrequencies(short[] samples, int sampleFrequency)
         {
-            byte[] frequency;
-
             // Each adjacent pair of samples collapses to its larger signed value, halving the
             // count. Example: 2048 samples give 1024 doubles, matching the transform size, and
             // -30000 with 10 gives 10. An odd final sample is dropped.
@@ -38,9 +34,7 @@ namespace Tools
             }
 
 
-            frequency = ComputeFFT(doubles, sampleFrequency);
-
-            return frequency;
+            return ComputeFFT(doubles, sampleFrequency);
         }
     }
 

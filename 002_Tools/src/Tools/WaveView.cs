@@ -97,7 +97,7 @@ namespace Tools
             int lastX = 2;
             int lastY = halfHeight;
 
-            int stepInt = (int)(1);
+            int stepInt = 1;
 
             // Starts 16 samples in, then takes every steps-th sample, one per pixel column.
             // Example: 4800 samples on a 480-wide view gives steps = 10.
@@ -108,7 +108,7 @@ namespace Tools
             while (i < samples.Length)
             {
                 next = j;
-                current = (int)(+(scale * samples[i]))+halfHeight;
+                current = (int)(scale * samples[i])+halfHeight;
                 if (current < 0) current = 0;
                 if (current > height) current = height;
                 j += stepInt;
